@@ -196,6 +196,7 @@ public class camRay : MonoBehaviour {
 				if(Vector2.Distance(orgPos, new Vector2(endPos.x,endPos.y))<3.5f){
 					isShoot=false;
 					arrow.localScale=new Vector3(0.5f,0.5f,1);//箭頭大小
+					if(tc.phase==TouchPhase.Ended)pyClick=false;
 					return;//避免連續撥放音效，檢查用
 				}
 				
