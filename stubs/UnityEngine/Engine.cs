@@ -61,19 +61,17 @@ namespace UnityEngine {
 		}
 
 		// OnTriggerEnter, once for each collider of another object that has just come to overlap one of
-		// the object's own.
+		// the object's own. All overlaps are found before any script is called, as in a physics step.
 		static void Triggers() {
 			var colliders = scene.SelectMany(g => g.components.OfType<Collider>()).ToList();
-			foreach (var g in scene.ToList()) {
-				var receivers = g.components.OfType<MonoBehaviour>().Where(b => Method(b.GetType(), "OnTriggerEnter") != null).ToList();
-				if (receivers.Count == 0) continue;
-				foreach (var own in g.components.OfType<Collider>())
-					foreach (var other in colliders.Where(c => c.gameObject != g)) {
-						bool overlap = (own.isTrigger || other.isTrigger) && own.Overlaps(other);
-						if (!overlap) touching.Remove((own, other));
-						else if (touching.Add((own, other))) foreach (var b in receivers) Call(b, "OnTriggerEnter", other);
-					}
-			}
+			var entered = new List<(GameObject, Collider)>();
+			foreach (var own in colliders.Where(c => c.gameObject.components.Any(b => Method(b.GetType(), "OnTriggerEnter") != null)))
+				foreach (var other in colliders.Where(c => c.gameObject != own.gameObject)) {
+					if (!(own.isTrigger || other.isTrigger) || !own.Overlaps(other)) touching.Remove((own, other));
+					else if (touching.Add((own, other))) entered.Add((own.gameObject, other));
+				}
+			foreach (var (g, other) in entered)
+				foreach (var b in g.components.OfType<MonoBehaviour>().ToList()) Call(b, "OnTriggerEnter", other);
 		}
 
 		internal static void StartCoroutine(MonoBehaviour owner, IEnumerator routine) {
