@@ -550,7 +550,7 @@ public class camRay : MonoBehaviour {
 	//全方塊引爆
 	public void Explode(){
 
-		for(int i=0;i<listCube.Count;i++){
+		for(int i=listCube.Count-1;i>=0;i--){
 
 			//Send message to cube
 			listCube[i].SendMessage("Explode");

@@ -33,7 +33,12 @@ static class Given {
 		InGame();
 		Remove(camRay.listCube);
 		foreach (var row in rows.Reverse()) Host.cam.CreateFake(row);
+		// Each block straight into its slot and the ball above the rows, so that no block falls through it.
+		for (int i = 0; i < camRay.listCube.Count; i++)
+			camRay.listCube[i].position = camRay.posArr[6 * (rows.Length - i / 6) + i % 6].position;
+		Host.ball.transform.position = new Vector3(0, 4, 0);
 		Land();
+		Host.ball.transform.position = new Vector3(0, -1, 0);
 	}
 
 	static void Remove(IEnumerable<Transform> blocks) {
