@@ -38,6 +38,11 @@ public static class Host {
 	public static void Tap(float x, float y) {
 		Engine.Touch(TouchPhase.Began, Point(x, y), Vector2.zero);
 		Engine.Frame();
+		Release(x, y);
+	}
+
+	// The touch ends, and one frame more shows what it did.
+	static void Release(float x, float y) {
 		Engine.Touch(TouchPhase.Ended, Point(x, y), Vector2.zero);
 		Engine.Frame();
 		Engine.Frame();
@@ -52,7 +57,7 @@ public static class Host {
 			             new Vector2((x2 - x1) / steps, (y1 - y2) / steps));
 			Engine.Frame();
 		}
-		Tap(x2, y2);
+		Release(x2, y2);
 	}
 
 	public static void Wait(float seconds) {
