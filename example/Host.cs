@@ -111,7 +111,8 @@ public static class Host {
 		spin.ReSetPos();
 		var pulse = Obj("pulse", py.transform, 0, 0).AddComponent<scale>();
 		ball.wallArr = walls;
-		ball.skill = new[] { null, null, Blast("ball blast", 1), Blast("ball blast", 1), Blast("row blast", 6, 0.6f) };
+		var ballBlast = Blast("ball blast", 1);
+		ball.skill = new[] { null, null, ballBlast, ballBlast, Blast("row blast", 6, 0.6f) };
 
 		var camera = Obj("Main Camera", null, 0, 0);
 		camera.tag = "MainCamera";
