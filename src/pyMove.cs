@@ -164,7 +164,7 @@ public class pyMove : MonoBehaviour
                 }
                 else if (hit5Num == 5)
                 {
-                    hp += 1;
+                    if (hp < 3) hp += 1;
                     ac = Resources.Load("music/hit5Audio" + 2) as AudioClip;
                 }
                 // Case 1 plays no clip here, and ac keeps whatever was last loaded.
@@ -262,9 +262,9 @@ public class pyMove : MonoBehaviour
                     {
                         if (hitNum >= 3)
                         {
-                            // hp is capped at 3. hp++ adds 2 only when that stays below 3,
+                            // hp is capped at 3. hp++ adds 2 when that stays within the cap,
                             // otherwise 1 up to the cap.
-                            if (hp + 2 < 3)
+                            if (hp + 2 <= 3)
                             {
                                 hp += 2;
                             }
@@ -342,7 +342,7 @@ public class pyMove : MonoBehaviour
                     {
                         if (hitNum >= 3)
                         {
-                            if (hp + 2 < 3)
+                            if (hp + 2 <= 3)
                             {
                                 hp += 2;
                             }
