@@ -147,7 +147,7 @@ public class camRay : MonoBehaviour {
 				valY=endPos.y-orgPos.y;//Y差值
 
 				//箭頭角度
-				if(valX>0){
+				if(valX>=0){
 					Quaternion target=Quaternion.Euler(0,0,Mathf.Atan(valY/valX)*Mathf.Rad2Deg);
 					arrow.rotation=target;
 				}else{
@@ -210,7 +210,7 @@ public class camRay : MonoBehaviour {
 				valY=endPos.y-orgPos.y;//Y差值
 				
 				//箭頭角度
-				if(valX>0){
+				if(valX>=0){
 					Quaternion target=Quaternion.Euler(0,0,Mathf.Atan(valY/valX)*Mathf.Rad2Deg);
 					arrow.rotation=target;
 				}else{
