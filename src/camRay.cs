@@ -158,6 +158,7 @@ public class camRay : MonoBehaviour {
 			}
 		}
 		
+		if(Input.GetMouseButtonUp(0) && !isShoot)pyClick=false;
 		if(Input.GetMouseButtonUp(0) && pyClick && isShoot){//玩家按下時執行
 			
 			// The launch direction is opposite the drag, like pulling back a slingshot.
