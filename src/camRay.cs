@@ -108,8 +108,7 @@ public class camRay : MonoBehaviour {
 			if(tc.phase==TouchPhase.Began)isCk=true;
 			if(tc.phase==TouchPhase.Ended)isCk=false;
 			if(isCk && tc.phase==TouchPhase.Moved){
-				Vector2 delta=new Vector2(tc.deltaPosition.x,-tc.deltaPosition.y);
-				scrollPos-=delta;
+				scrollPos-=new Vector2(tc.deltaPosition.x,-tc.deltaPosition.y);
 			}
 		}
 	}
@@ -131,7 +130,7 @@ public class camRay : MonoBehaviour {
 
 				// Drags under 3.5 pixels count as no shot, so a tap does not launch and the arrow
 				// stays at rest size.
-				if(Vector2.Distance(orgPos, new Vector2(endPos.x,endPos.y))<3.5f){
+				if(Vector2.Distance(orgPos, endPos)<3.5f){
 					isShoot=false;
 					arrow.localScale=new Vector3(0.5f,0.5f,1);//箭頭大小
 					return;//避免連續撥放音效，檢查用
@@ -148,12 +147,10 @@ public class camRay : MonoBehaviour {
 
 				//箭頭角度
 				if(valX>=0){
-					Quaternion target=Quaternion.Euler(0,0,Mathf.Atan(valY/valX)*Mathf.Rad2Deg);
-					arrow.rotation=target;
+					arrow.rotation=Quaternion.Euler(0,0,Mathf.Atan(valY/valX)*Mathf.Rad2Deg);
 				}else{
 
-					Quaternion target=Quaternion.Euler(0,0,Mathf.Atan(valY/valX)*Mathf.Rad2Deg+180);
-					arrow.rotation=target;
+					arrow.rotation=Quaternion.Euler(0,0,Mathf.Atan(valY/valX)*Mathf.Rad2Deg+180);
 				}
 			}
 		}
@@ -194,7 +191,7 @@ public class camRay : MonoBehaviour {
 
 				Vector2 endPos=tc.position;
 				
-				if(Vector2.Distance(orgPos, new Vector2(endPos.x,endPos.y))<3.5f){
+				if(Vector2.Distance(orgPos, endPos)<3.5f){
 					isShoot=false;
 					arrow.localScale=new Vector3(0.5f,0.5f,1);//箭頭大小
 					if(tc.phase==TouchPhase.Ended)pyClick=false;
@@ -212,12 +209,10 @@ public class camRay : MonoBehaviour {
 				
 				//箭頭角度
 				if(valX>=0){
-					Quaternion target=Quaternion.Euler(0,0,Mathf.Atan(valY/valX)*Mathf.Rad2Deg);
-					arrow.rotation=target;
+					arrow.rotation=Quaternion.Euler(0,0,Mathf.Atan(valY/valX)*Mathf.Rad2Deg);
 				}else{
 					
-					Quaternion target=Quaternion.Euler(0,0,Mathf.Atan(valY/valX)*Mathf.Rad2Deg+180);
-					arrow.rotation=target;
+					arrow.rotation=Quaternion.Euler(0,0,Mathf.Atan(valY/valX)*Mathf.Rad2Deg+180);
 				}
 			}
 
