@@ -54,7 +54,7 @@ public class camRay : MonoBehaviour {
 		for(int i=0;i<8;i++){
 			for(int j=0;j<6;j++){
 				Transform p=Instantiate(posObj, 
-				                        new Vector3(-2.5f + j * 1,    3.5f + i * -1, 0), 
+				                        new Vector3(-2.5f+j, 3.5f-i, 0), 
 				                        Quaternion.identity) as Transform;
 				p.name="p"+(j+i*6);
 				posArr[j+i*6]=p;
