@@ -164,7 +164,7 @@ public class camRay : MonoBehaviour {
 
 			rotate.shake=false;//詢問是否震動
 			Srotate.ReSetPos();//復歸org
-			Sscale.ReSetPos();//復歸大小
+			Sscale.ReSetScale();//復歸大小
 
 			arrow.localScale=new Vector3(0.5f,0.5f,1);//箭頭大小
 			isShoot=false;
@@ -223,7 +223,7 @@ public class camRay : MonoBehaviour {
 					pyClick=false;//復歸參試
 					
 					rotate.shake=false;//詢問是否震動
-					Sscale.ReSetPos();//復歸大小
+					Sscale.ReSetScale();//復歸大小
 					Srotate.ReSetPos();//復歸org
 					
 					arrow.localScale=new Vector3(0.5f,0.5f,1);//箭頭大小

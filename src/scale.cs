@@ -21,7 +21,7 @@ public class scale : MonoBehaviour {
         }
 	}
 
-    public void ReSetPos()
+    public void ReSetScale()
     {
         transform.localScale = new Vector3(1f, 1f, 1);
     }
